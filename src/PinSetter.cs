@@ -131,7 +131,7 @@ public class PinSetter : MonoBehaviour {
 		Pin[] pins = GameObject.FindObjectsOfType<Pin>();
 		for (int i = 0; i < pins.Length; i++) {
 			if (pins[i] && pins[i].IsStanding()) {
-				pinBeams[i].Enable();
+				pinBeams[i].Enable(true);
 			} else {
 				pinBeams[i].Enable(false);
 			}
@@ -241,7 +241,7 @@ public class PinSetter : MonoBehaviour {
 			if (pin && pin.IsStanding()) {
 				// Each standing pin needs a PinBeam among its children.
 				PinBeam pinBeam = pin.gameObject.GetComponentInChildren<PinBeam>();
-				pinBeam.Enable();
+				pinBeam.Enable(true);
 
 				pin.Raise();
 			}
@@ -263,7 +263,7 @@ public class PinSetter : MonoBehaviour {
 
 	public void StabilizePins () {
 		foreach (Pin pin in GameObject.FindObjectsOfType<Pin>()) {
-			pin.Stabilize();
+			pin.Stabilize(true);
 		}
 	}
 }
