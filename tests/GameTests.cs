@@ -47,9 +47,9 @@ public class GameTests {
 		Host.Execute("swipe 0 800 0.5");
 		Host.Wait(0.5f);
 		Assert.Equal(ball.transform.position.z + start.z, camera.position.z, 3);
-		Host.Wait(4);
-		Assert.True(camera.position.z > start.z + 1000);
-		Host.Wait(6);
+		Host.Wait(5.6f);
+		Assert.InRange(camera.position.z, start.z + 600, start.z + 1100);
+		Host.Wait(3);
 		Assert.Equal(start, camera.position);
 	}
 

@@ -79,10 +79,6 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		internal override void OnDestroy () {
-			base.OnDestroy();
-			gameObject.components.Remove(this);
-		}
 	}
 
 	public class Behaviour : Component {
@@ -118,15 +114,11 @@ namespace UnityEngine {
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
-		public Component AddComponent (Type type) {
+		private Component AddComponent (Type type) {
 			Component component = (Component)Activator.CreateInstance(type);
 			component.gameObject = this;
 			components.Add(component);
 			return component;
-		}
-
-		public T AddComponent<T> () where T : Component {
-			return (T)AddComponent(typeof(T));
 		}
 
 		/// <summary>
