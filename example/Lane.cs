@@ -4,8 +4,8 @@ using UnityEngine;
 /// The engine's part of the lane, kept small (centimetres, seconds): a launched ball moves by its
 /// velocity, rolls on the lane and drops into the pit past its end or off its sides, to rest on the
 /// pit's floor. Its first contact with the lane calls Floor.OnTriggerEnter while the floor's
-/// collider is on; leaving the lane calls LaneBoundary.OnTriggerExit. A standing pin within the ball's reach falls, and a
-/// falling pin fells the standing pins within one pin spacing behind it.
+/// collider is on; leaving the lane calls LaneBoundary.OnTriggerExit. A standing pin within the
+/// ball's reach falls, and a falling pin fells the standing pins within one pin spacing behind it.
 /// </summary>
 public static class Lane {
 	public const float BallRadius = 10.8f;
@@ -43,12 +43,14 @@ public static class Lane {
 		}
 		ball.transform.position = position;
 
-		Floor floor = Object.FindObjectOfType<Floor>();
-		if (isOnLane && !wasOnLane && floor.GetComponent<BoxCollider>().enabled) {
-			floor.gameObject.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+		if (isOnLane && !wasOnLane) {
+			Floor floor = Object.FindObjectOfType<Floor>();
+			if (floor.GetComponent<BoxCollider>().enabled) {
+				floor.gameObject.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+			}
 		}
 		if (wasOnLane && !isOnLane) {
-			Object.FindObjectOfType<LaneBoundary>().gameObject.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
+			LeaveLane(ball);
 		}
 		if (isOnLane) {
 			foreach (Pin pin in Object.FindObjectsOfType<Pin>()) {
@@ -57,6 +59,10 @@ public static class Lane {
 				}
 			}
 		}
+	}
+
+	public static void LeaveLane (Ball ball) {
+		Object.FindObjectOfType<LaneBoundary>().gameObject.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
 	}
 
 	/// <summary>

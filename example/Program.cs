@@ -51,8 +51,8 @@ public static class Host {
 		string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
 		float[] numbers = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries)
 			.Select(word => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? number : float.NaN).ToArray();
-		if (words[0] == "swipe" && numbers.Length == 3 && Object.FindObjectOfType<SwipeBallLauncher>()) {
-			SwipeBallLauncher launcher = Object.FindObjectOfType<SwipeBallLauncher>();
+		SwipeBallLauncher launcher = Object.FindObjectOfType<SwipeBallLauncher>();
+		if (words[0] == "swipe" && numbers.Length == 3 && launcher) {
 			Input.mousePosition = swipeStart;
 			launcher.SwipeBeg();
 			Wait(numbers[2]);

@@ -77,7 +77,7 @@ public class GameTests {
 		GameObject asteroidStrike = pinSetter.asteriodStrikeButton.gameObject;
 		Assert.True(asteroidStrike.activeSelf);
 		Play.Knock(3);
-		Object.FindObjectOfType<LaneBoundary>().gameObject.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
+		Lane.LeaveLane(ball);
 		Host.Wait(4.5f);
 		Pin[] pins = Object.FindObjectsOfType<Pin>();
 		Assert.Equal(10, pins.Length);
@@ -97,7 +97,7 @@ public class GameTests {
 	[Fact]
 	public void EndOfFrameRacksANewSetThatGrowsIn () {
 		Play.Knock(10);
-		Object.FindObjectOfType<LaneBoundary>().gameObject.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
+		Lane.LeaveLane(ball);
 		Host.Wait(4.3f);
 		Pin[] rack = Object.FindObjectsOfType<Pin>();
 		Assert.Equal(10, rack.Length);

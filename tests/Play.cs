@@ -34,7 +34,7 @@ public static class Play {
 	public static void Rolls (params int[] pinsDown) {
 		foreach (int count in pinsDown) {
 			Knock(count);
-			Object.FindObjectOfType<LaneBoundary>().gameObject.SendMessage("OnTriggerExit", Object.FindObjectOfType<Ball>().GetComponent<Collider>());
+			Lane.LeaveLane(Object.FindObjectOfType<Ball>());
 			Host.Wait(12);
 		}
 	}

@@ -78,7 +78,6 @@ namespace UnityEngine {
 			copy.gameObject = owner;
 			return copy;
 		}
-
 	}
 
 	public class Behaviour : Component {
@@ -185,7 +184,7 @@ namespace UnityEngine {
 		}
 
 		internal override void OnDestroy () {
-			isDestroyed = true;
+			base.OnDestroy();
 			foreach (Component component in components.ToArray()) {
 				component.isDestroyed = true;
 			}
