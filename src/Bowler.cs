@@ -77,4 +77,9 @@ public class Bowler
     {
         this.name = name;
     }
+
+    public void SetPinsHit(int frameIndex, int rollIndex, int pinsHit)
+    {
+        pinsHitPerFrame[frameIndex, rollIndex] = pinsHit;
+    }
 }

@@ -65,6 +65,7 @@ public class Info : MonoBehaviour
         PersistenceManager.SetNewFewestOpenFrames(false);
         PersistenceManager.SetNewMostSpares(false);
         PersistenceManager.SetNewMostStrikes(false);
+        StopAllCoroutines();
         StartCoroutine(FadeStatsOut());
     }
 }

@@ -126,14 +126,12 @@ public class PinSetter : MonoBehaviour {
 	}
 
 	void EnableBeamsForStandingPins () {
-		PinBeam[] pinBeams = GameObject.FindObjectsOfType<PinBeam>();
-
 		Pin[] pins = GameObject.FindObjectsOfType<Pin>();
 		for (int i = 0; i < pins.Length; i++) {
 			if (pins[i] && pins[i].IsStanding()) {
-				pinBeams[i].Enable(true);
+				pins[i].GetComponentInChildren<PinBeam>().Enable(true);
 			} else {
-				pinBeams[i].Enable(false);
+				pins[i].GetComponentInChildren<PinBeam>().Enable(false);
 			}
 		}
 	}

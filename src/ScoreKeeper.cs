@@ -79,6 +79,8 @@ public class ScoreKeeper : MonoBehaviour, PinsListener {
 			int pinsDownCount = 10 - pinsLoweredCount;
 			if (pinsHitPerFrame[currFrameIndex,0] != pinsDownCount) {
 				pinsHitPerFrame[currFrameIndex,0] = pinsDownCount;
+				bowler.SetPinsHit(currFrameIndex, 0, pinsDownCount);
+				frameScores = UpdateBowlerScoreForSpecifiedIndices(bowler, pinsHitPerFrame, 0, Mathf.Min(currFrameIndex, 9));
 				scoreSheet.UpdateFramesForSpecifiedIndices(
 					pinsHitPerFrame,
 					frameScores,

@@ -185,6 +185,7 @@ public class Stats : MonoBehaviour {
 		PersistenceManager.SetNewMostSpares(false);
 		PersistenceManager.SetNewMostStrikes(false);
 
+		StopAllCoroutines();
 		StartCoroutine(FadeStatsOut());
 	}
 

@@ -29,7 +29,7 @@ public class SwipeBallLauncher : MonoBehaviour {
 
 	public void SwipeEnd () {
 		Vector3 deltaSwipePos = Input.mousePosition - swipeBegPos;
-		float deltaSwipeTime = Time.time - swipeBegTime;
+		float deltaSwipeTime = Mathf.Max(Time.time - swipeBegTime, Time.deltaTime);
 		// Force comes from swipe speed in pixels per second. For example, 400 right and 800 up
 		// over 0.5 s gives (100, 0, 1600); forward force never drops below 60.
 		Vector3 throwForce = new Vector3(

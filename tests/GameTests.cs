@@ -127,6 +127,17 @@ public class GameTests {
 	public void StrikesAndSparesTakeTheirBonusesAndTheSheetMarksThem () {
 		Play.Rolls(10, 10, 4, 0, 7, 3, 0, 10, 0, 0);
 		Assert.StartsWith("sheet: | X  24| X  38|4-  42|7/  52|-/  62|--  62|      |", Play.Sheet());
+
+		// A pin that falls once the count has settled, before the pins rise, is the first roll's:
+		// the spare before it takes the corrected bonus, and keeps it.
+		Play.Rolls(7, 3);
+		Play.Knock(7);
+		Lane.LeaveLane(ball);
+		Host.Wait(3.5f);
+		Play.Knock(1);
+		Host.Wait(8.5f);
+		Play.Rolls(1, 0, 0);
+		Assert.EndsWith("|7/  80|81  89|--  89|      |   ---|   ---|", Play.Sheet());
 	}
 
 	[Fact]

@@ -211,6 +211,10 @@ namespace UnityEngine {
 			}
 		}
 
+		public void StopAllCoroutines () {
+			coroutines.Clear();
+		}
+
 		public void Invoke (string methodName, float time) {
 			invokes.Add((Time.time + time, methodName));
 		}
