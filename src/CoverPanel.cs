@@ -81,11 +81,11 @@ public class CoverPanel : MonoBehaviour
 
         // Every comparison is strict, so matching a record does not replace its date. Open frames
         // improve by going lower, the others by going higher.
-        bool newHighScore       = high > PersistenceManager.GetHighScore() ? true : false;
-        bool newBestLowFrame    = bestFrame > PersistenceManager.GetBestLowFrameScore() ? true : false;
-        bool newOpenFrames      = openFrames < PersistenceManager.GetFewestOpenFrames() ? true : false;
-        bool newSpares          = spares > PersistenceManager.GetMostSpares() ? true : false;
-        bool newStrikes         = strikes > PersistenceManager.GetMostStrikes() ? true : false;
+        bool newHighScore       = high > PersistenceManager.GetHighScore();
+        bool newBestLowFrame    = bestFrame > PersistenceManager.GetBestLowFrameScore();
+        bool newOpenFrames      = openFrames < PersistenceManager.GetFewestOpenFrames();
+        bool newSpares          = spares > PersistenceManager.GetMostSpares();
+        bool newStrikes         = strikes > PersistenceManager.GetMostStrikes();
         string    achievementDate = DateTime.Now.ToString("yyyy-MM-dd");
 
         if (newHighScore)

@@ -81,23 +81,23 @@ public class PersistenceManager : MonoBehaviour {
 	/// stored 1 means true.
 	/// </summary>
 	public static bool IsNewBestLowFrameScore() {
-		return PlayerPrefs.GetInt(NEW_BEST_LOW_FRAME_SCORE_KEY) == 1 ? true : false;
+		return PlayerPrefs.GetInt(NEW_BEST_LOW_FRAME_SCORE_KEY) == 1;
 	}
 
 	public static bool IsNewFewestOpenFrames() {
-		return PlayerPrefs.GetInt(NEW_FEWEST_OPEN_FRAMES_KEY) == 1 ? true : false;
+		return PlayerPrefs.GetInt(NEW_FEWEST_OPEN_FRAMES_KEY) == 1;
 	}
 
 	public static bool IsNewHighScore() {
-		return PlayerPrefs.GetInt(NEW_HIGH_SCORE_KEY) == 1 ? true : false;
+		return PlayerPrefs.GetInt(NEW_HIGH_SCORE_KEY) == 1;
 	}
 
 	public static bool IsNewMostSpares() {
-		return PlayerPrefs.GetInt(NEW_MOST_SPARES_KEY) == 1 ? true : false;
+		return PlayerPrefs.GetInt(NEW_MOST_SPARES_KEY) == 1;
 	}
 
 	public static bool IsNewMostStrikes() {
-		return PlayerPrefs.GetInt(NEW_MOST_STRIKES_KEY) == 1 ? true : false;
+		return PlayerPrefs.GetInt(NEW_MOST_STRIKES_KEY) == 1;
 	}
 
 	/// <summary>

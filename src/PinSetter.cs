@@ -72,12 +72,11 @@ public class PinSetter : MonoBehaviour {
 
 		DestroyPins();
 
-		GameObject pinsetter = Object.Instantiate(
+		this.pinSetInstance = Object.Instantiate(
 			pinSet,
 			new Vector3(0, 0, 1829.0f),
 			Quaternion.identity
 		);
-		this.pinSetInstance = pinsetter;
 		// Every Pin found in the scene is set to a tenth of unit scale.
 		foreach (Pin pin in GameObject.FindObjectsOfType<Pin>()) {
 			pin.gameObject.transform.localScale = new Vector3(
