@@ -46,12 +46,12 @@ public class CameraControl : MonoBehaviour
         }
         else
         {
-            float elapsedReturnTime = returnTime - Time.time;
-            if (elapsedReturnTime > 0.0f && isReturning && elapsedReturnTime < 4.0f)
+            float remainingReturnTime = returnTime - Time.time;
+            if (remainingReturnTime > 0.0f && isReturning && remainingReturnTime < 4.0f)
             {
                 // x falls from 1 to 0. With 2 s left, the camera is halfway between where
                 // following stopped and its start.
-                float x         = elapsedReturnTime / 4.0f;
+                float x         = remainingReturnTime / 4.0f;
                 float returnX   = initialPosition.x + deltaPosition.x * x;
                 float returnY   = initialPosition.y + deltaPosition.y * x;
                 float returnZ   = initialPosition.z + deltaPosition.z * x;

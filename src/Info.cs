@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 
 /// <summary>
-/// Stats scene. It fades in on start, and Escape or ReturnToGame fades back to the "Game" scene.
+/// Info scene. It fades in on start, and Escape or ReturnToGame fades back to the "Game" scene.
 /// </summary>
 public class Info : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class Info : MonoBehaviour
     private void Start()
     {
         rawImage = GetComponent<RawImage>();
-        StartCoroutine(FadeStatsIn());
+        StartCoroutine(FadeInfoIn());
     }
 
     private void Update()
@@ -26,7 +26,7 @@ public class Info : MonoBehaviour
         }
     }
 
-    private IEnumerator FadeStatsIn()
+    private IEnumerator FadeInfoIn()
     {
         rawImage.enabled = true;
         Color currentColor = rawImage.color;
@@ -41,7 +41,7 @@ public class Info : MonoBehaviour
         rawImage.enabled = false;
     }
 
-    private IEnumerator FadeStatsOut()
+    private IEnumerator FadeInfoOut()
     {
         rawImage.enabled = true;
         Color currentColor = rawImage.color;
@@ -66,6 +66,6 @@ public class Info : MonoBehaviour
         PersistenceManager.SetNewMostSpares(false);
         PersistenceManager.SetNewMostStrikes(false);
         StopAllCoroutines();
-        StartCoroutine(FadeStatsOut());
+        StartCoroutine(FadeInfoOut());
     }
 }

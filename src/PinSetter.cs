@@ -181,7 +181,7 @@ public class PinSetter : MonoBehaviour {
 
 		// A fresh rack reports 10 and adds nothing per pin. After a raise it counts each standing
 		// pin lowered back, so 3 pins left standing reports 3.
-		int fallenPinsCount = isFirstRoll ? 10 : 0;
+		int pinsLoweredCount = isFirstRoll ? 10 : 0;
 		foreach (Pin pin in GameObject.FindObjectsOfType<Pin>()) {
 			if (pin != null && pin.IsStanding()) {
 				if (this.isFirstRoll) {
@@ -191,7 +191,7 @@ public class PinSetter : MonoBehaviour {
 				} else {
 					// pin needs to be lowered (i.e. maintains state)
 					pin.Lower();
-					fallenPinsCount++;
+					pinsLoweredCount++;
 				}
 			}
 		}
@@ -203,11 +203,11 @@ public class PinSetter : MonoBehaviour {
 			isGameStarting = false;
 		} else {
 			foreach (PinsListener listener in pinListeners) {
-				listener.NotifyPinsLowered(fallenPinsCount);
+				listener.NotifyPinsLowered(pinsLoweredCount);
 			}
 		}
 
-		this.pinsStandingCountDisplay.text = fallenPinsCount.ToString();
+		this.pinsStandingCountDisplay.text = pinsLoweredCount.ToString();
 
 		this.asteriodStrikeButton.gameObject.SetActive(true);
 	}
